@@ -60,9 +60,9 @@ namespace ElreTor
                         }
                         else
                         {
-                            // Non-object array elements are kept as the JToken itself, not
-                            // unwrapped like top-level primitives.
-                            list.Add(subValue);
+                            // Primitive elements are unwrapped like top-level primitives; nested
+                            // arrays are kept as the JToken itself.
+                            list.Add(subValue is JValue ? (subValue as JValue).Value : subValue);
                         }
                     }
 

@@ -44,5 +44,15 @@ namespace Security.Tests
             Assert.False(data.GetFullPathValue("o.x", ref text));
             Assert.Equal("unchanged", text);
         }
+
+        [Fact]
+        public void ArrayStringsAreReadAsPlainStrings()
+        {
+            JsonData data = JsonReader.CreateDictionary("{\"status\":\"ok\",\"systems\":{\"demo\":{\"authorities\":[\"equipment-export\",\"sbs-transform\"]}}}");
+            List<object> authorities = null;
+
+            Assert.True(data.GetFullPathValue("systems.demo.authorities", ref authorities));
+            Assert.Equal(new object[] { "equipment-export", "sbs-transform" }, authorities);
+        }
     }
 }
