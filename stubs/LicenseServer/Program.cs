@@ -13,6 +13,7 @@ namespace LicenseServer
         public static void Main(string[] args)
         {
             string prefix = 0 < args.Length ? args[0] : "http://127.0.0.1:5080/";
+            byte[] reply = Encoding.UTF8.GetBytes("{\"status\":\"ng\"}");
 
             using (var listener = new HttpListener())
             {
@@ -32,7 +33,6 @@ namespace LicenseServer
 
                     Console.WriteLine(context.Request.HttpMethod + " " + context.Request.Url.AbsolutePath + " " + body);
 
-                    byte[] reply = Encoding.UTF8.GetBytes("{\"status\":\"ng\"}");
                     context.Response.StatusCode = 200;
                     context.Response.ContentType = "application/json";
                     context.Response.OutputStream.Write(reply, 0, reply.Length);
