@@ -10,10 +10,10 @@ namespace Security.Tests
         [Fact]
         public void GetDataWithNoServerGrantsNothing()
         {
-            var socket = new TcpListener(IPAddress.Loopback, 0);
-            socket.Start();
-            int port = ((IPEndPoint)socket.LocalEndpoint).Port;
-            socket.Stop();
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
 
             CustumAuthority.LicenseServerDir = "http://127.0.0.1:" + port + "/";
             CustumAuthority.GetData("redist", "activ");
